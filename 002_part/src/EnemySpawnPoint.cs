@@ -89,6 +89,28 @@ public class EnemySpawnTrigger : MonoBehaviour {
 	
 	void CreateEnemyPrefab(EnemyType type,SpawnFromType from,int spawnNum,int index)
 	{
+		Transform t = relatedGrave;
+		if (from == SpawnFromType.DOOR)
+		{
+			t = relatedDoors[curDoorIndex];
+			curDoorIndex = (curDoorIndex + 1) % relatedDoors.Count;
+		}
+		GameObject enemyObj = gameScene.GetEnemyPool(type).CreateObject(t.position, t.rotation);
+		enemyObj.name = "E_" + gameScene.GetNextEnemyID();
+		enemyObj.layer = (int)Layer.Enemy;
+
+		Enemy enemy = new Zombie_1();
+		enemy.SetTarget(player);
+		enemy.EnemyType = type;
+		enemy.Init(enemyObj, Enemy.COMEOUT_STATE, 0, 0, 0);
+		enemy.Name = enemyObj.name;
+		if (EliteSpawn(type, spawnNum, index))
+		{
+			enemy.SetElite();
+		}
+		enemy.SetDieCallBack(OnEnemyDieCallBack);
+		enemys.Add(enemy.Name, enemy);
+		gameScene.GetEnemies().Add(enemy.Name, enemy);
 	}
 
     /// <summary>

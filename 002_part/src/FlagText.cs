@@ -31,7 +31,8 @@ public class FlagText : MonoBehaviour {
     [ContextMenu("测试")]
     void DoAction()
     {
-        
+        transform.DOLocalMoveY(transform.localPosition.y + deltaY, _time).OnComplete(OnMoveComplete);
+        canvasGroup.DOFade(0, _time - _delay).SetDelay(_delay);
     }
 
     /// <summary>

@@ -35,20 +35,22 @@ public class MissionMgr : Singleton<MissionMgr> {
     {
         if(hasInit)
         {
+            InitSceneGameObject();
             return;
         }
+        curMissionId = PlayerPrefs.GetInt(recorderKey, curMissionId);
 
         // Loads the "MissionInfos" prefab from Resources. GetAllMissions gives null for an empty
         // list, and a missing id throws KeyNotFoundException.
         allMissions = Resources.Load<GameObject>("MissionInfos").GetComponent<MissionInfos>().GetAllMissions();
         curMission = allMissions[curMissionId];
         hasInit = true; 
-        
+        InitSceneGameObject();
     }
 
     void InitSceneGameObject()
     {
-        SceneMissionObjects obj = GameObject.Find(SceneMissionObjects.Name).GetComponent<SceneMissionObjects>();
+        SceneMissionObjects obj = GameObject.Find(SceneMissionObjects.Name)?.GetComponent<SceneMissionObjects>();
         // Objects are revealed only while the mission's own scene is loaded, and only when
         // sceneObjects is not empty.
         if(obj && curMission.relatedScene == Application.loadedLevelName)

@@ -69,6 +69,10 @@ public class NPCBase : MonoBehaviour {
 
     public void InitStateByMission(MissionInfo info)
     {
+        // 绑定当前任务的为护送NPC; 未绑定任务的NPC常驻, 其余只在领取或交付当前任务时出现
+        relatedMissionId = bindMissionId == info.id ? info.id : -1;
+        beActived = beActived && relatedMissionId != -1;
+        gameObject.SetActive(bindMissionId == -1 || relatedMissionId != -1 || npcId == info.takeMissionNpc || npcId == info.cplMissionNpc);
     }
     
 
@@ -361,6 +365,7 @@ public class NPCBase : MonoBehaviour {
 
             if (GetDialogByMission() != null)
             {
+                Singleton<DialogMgr>.Instance.ShowDialog(GetDialogByMission(), this);
             }
 
 

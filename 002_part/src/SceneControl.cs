@@ -29,6 +29,7 @@ public class SceneControl : MonoBehaviour
             GameApp.SendGPLog("StartGame", "Step4", "TimeMgr.Init");
             Singleton<DailyTaskMgr>.Instance.LoadDailyTaskRecorder();
             GameApp.SendGPLog("StartGame", "Step5", "DailyTaskMgr.Init");
+            SignManager.Instance.ResetData();
 
             Singleton<AchievementInfoManager>.Instance.Init();
             GameApp.SendGPLog("StartGame", "Step6", "AchievementInfoManager.Init");

@@ -547,7 +547,7 @@ public class UILevel : BaseUI {
     public void OnLevelPressed( int levelIndex )
     {
         LevelCfg levelData = gameState.GetLevelData( levelIndex );
-        if (levelData.state == LevelCfg.LEVEL_STAT.LOCKED )
+        if (levelData.state == LevelState.LOCKED )
         {
             return;
         }

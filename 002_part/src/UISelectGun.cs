@@ -174,6 +174,7 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
     }
 
     public void OnSignPressed() {
+        Singleton<UIMgr>.Instance.ShowUI(UIPage.UISign);
     }
 
     public void SetInfo(int gunindex,UIPage _fromPage)

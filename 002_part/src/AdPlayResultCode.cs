@@ -1,0 +1,5 @@
+public enum AdPlayResultCode
+{
+    成功,
+    失败,
+}

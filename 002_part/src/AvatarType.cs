@@ -1,0 +1,7 @@
+namespace Zombie3D
+{
+    public enum AvatarType
+    {
+        None,
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// What DialogPanel does after a dialog's last line.
+/// </summary>
+public enum DialogEndAction
+{
+    None,
+    ChangeScene,
+    ChangeMission,
+    ActiveSelf
+}

@@ -1,0 +1,11 @@
+namespace Zombie3D
+{
+    public enum GunAttributeType
+    {
+        Accuracy,
+        Damage,
+        Frequency,
+        Reload,
+        Charger,
+    }
+}

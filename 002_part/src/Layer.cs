@@ -1,0 +1,8 @@
+namespace Zombie3D
+{
+    // Unity layer indices.
+    public enum Layer
+    {
+        Enemy = 8
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zombie3D
+{
+    public enum LevelState
+    {
+        LOCKED,
+        UNLOCK,
+        PASSED,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zombie3D
+{
+    public enum PlayingState
+    {
+        GamePlaying,
+        GamePause
+    }
+}

@@ -1,0 +1,4 @@
+namespace Zombie3D
+{
+    public delegate void StringParamDelegate(string param);
+}

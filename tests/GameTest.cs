@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Zombie3D;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a clean engine, an empty save and the scenes the start fills.
+/// </summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        Host.Reset();
+        typeof(GameApp).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // A destroyed singleton stays null, as in Unity; each test gets new ones.
+        foreach (Type type in typeof(GameApp).Assembly.GetTypes())
+        {
+            if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
+            {
+                type.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
+        }
+        Program.FillScenes();
+    }
+
+    protected static GameState State
+    {
+        get { return GameApp.GetInstance().GetGameState(); }
+    }
+
+    /// <summary>
+    /// Start → Main, as the player launches the game.
+    /// </summary>
+    protected static void Launch()
+    {
+        Host.LoadScene("Start");
+        for (int i = 0; i < 300 && Application.loadedLevelName != "Main"; i++)
+        {
+            Host.Frame();
+        }
+    }
+}
