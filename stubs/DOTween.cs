@@ -177,6 +177,8 @@ public class DOTweenAnimation : MonoBehaviour
     public float delay;
     public bool isRelative;
     public bool autoPlay = true;
+    // Called when the tween has played forwards to its end.
+    public UnityEngine.Events.UnityEvent onComplete;
 
     void Awake()
     {
@@ -187,7 +189,7 @@ public class DOTweenAnimation : MonoBehaviour
         }
     }
 
-    Tween Made() => tweens.GetValue(this, a => new Tween(a, a.duration, () => a.Lerp()));
+    Tween Made() => tweens.GetValue(this, a => new Tween(a, a.duration, () => a.Lerp()) { onComplete = () => a.onComplete?.Invoke() });
 
     Action<float> Lerp()
     {

@@ -175,15 +175,15 @@ namespace Zombie3D
                 gameState.totalHeadShotNum++;
             }
             GameApp.GetInstance().GetGameScene().WaveScore += config.score;
-            Singleton<MissionMgr>.Instance.SetEnemyDie(EnemyType);
             Die();
         }
 
-        // 离开场景敌怪表并回到对象池
+        // 离开场景敌怪表并回到对象池；每次死亡都告知任务
         protected void Die()
         {
             hp = 0;
             OnDie();
+            Singleton<MissionMgr>.Instance.SetEnemyDie(EnemyType);
             GameScene gameScene = GameApp.GetInstance().GetGameScene();
             gameScene.GetEnemies().Remove(Name);
             gameScene.GetEnemyPool(EnemyType).ReturnObject(enemyObject);
@@ -246,7 +246,7 @@ namespace Zombie3D
 
         protected virtual void DoComeOut(float deltaTime)
         {
-            if (stateTime >= animation[ComeOutAni + startAniID].clip.length)
+            if (stateTime >= AnimationLength(ComeOutAni + startAniID))
             {
                 SetState(CHASE_STATE);
             }
@@ -270,7 +270,7 @@ namespace Zombie3D
             {
                 SetState(CHASE_STATE);
             }
-            else if (stateTime >= animation[curAnimation].clip.length / animation[curAnimation].speed)
+            else if (stateTime >= AnimationLength(curAnimation))
             {
                 PlayEndAnimation(endAniIndex + 1);
             }
@@ -283,8 +283,19 @@ namespace Zombie3D
             if (index < pathEndState.endAniNames.Count)
             {
                 PlayAnimation(pathEndState.endAniNames[index]);
-                animation[curAnimation].speed = index < pathEndState.speeds.Count ? pathEndState.speeds[index] : 1;
+                AnimationState aniState = animation[curAnimation];
+                if (aniState != null)
+                {
+                    aniState.speed = index < pathEndState.speeds.Count ? pathEndState.speeds[index] : 1;
+                }
             }
+        }
+
+        // 按播放速度的动画时长；没有该片段时为0，直接进入下一步
+        protected float AnimationLength(string name)
+        {
+            AnimationState aniState = animation[name];
+            return aniState == null ? 0 : aniState.length / aniState.speed;
         }
 
         protected virtual void DoChase(float deltaTime)

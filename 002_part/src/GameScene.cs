@@ -184,7 +184,12 @@ namespace Zombie3D
             GameState gameState = GameApp.GetInstance().GetGameState();
             int level = Singleton<DynamicData>.Instance.SelectLevel;
             gameState.PassLevel(level);
-            gameState.Alert_cash(gameState.GetLevelData(level).reward);
+            // 赏金、守护、竞技场关卡没有关卡表行，也没有关卡奖励
+            LevelCfg levelCfg = gameState.GetLevelData(level);
+            if (levelCfg != null)
+            {
+                gameState.Alert_cash(levelCfg.reward);
+            }
             GameApp.GetInstance().Save();
             EndLevel();
         }

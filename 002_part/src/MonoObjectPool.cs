@@ -66,6 +66,14 @@ public class MonoObjectPool<T> where T : MonoBehaviour
     {
         t.gameObject.SetActive(false);
         m_Objects.Push(t);
+        foreach (KeyValuePair<string, T> pair in inUse)
+        {
+            if (pair.Value == t)
+            {
+                inUse.Remove(pair.Key);
+                break;
+            }
+        }
     }
 
     ~MonoObjectPool()

@@ -4,6 +4,8 @@ namespace Zombie3D
     {
         Idle,
         Walk,
-        Disappear
+        Disappear,
+        // Stands at a path point until its dialog or enemy wave is over, then takes leaveState.
+        Wait
     }
 }

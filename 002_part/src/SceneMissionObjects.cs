@@ -9,10 +9,6 @@ public class SceneMissionObjects : MonoBehaviour
     public static string Name = "SceneMissionObjects";
 
     public List<GameObject> missionObjects = new List<GameObject>();
-    /// <summary>
-    /// Unity does not serialize Dictionary, so entries exist only after SortGameObjects has run in
-    /// the same session.
-    /// </summary>
     private Dictionary<int, GameObject> dic = new Dictionary<int, GameObject>();
 
     public void SetMissionObjectVisiable(string str)
@@ -27,9 +23,9 @@ public class SceneMissionObjects : MonoBehaviour
         for (int i = 0; i < ids.Length; i++)
         {
             int key = int.Parse(ids[i]);
-            if (dic.ContainsKey(key))
+            if (key < missionObjects.Count)
             {
-                dic[key].SetActive(true);
+                missionObjects[key].SetActive(true);
             }
             else
             {

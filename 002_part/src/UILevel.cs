@@ -531,13 +531,12 @@ public class UILevel : BaseUI {
     }
 
     /// <summary>
-    /// dir is a step. The result is clamped to 1 to 60, the same total shown in levelNum.
+    /// dir is a step. The result is clamped to 1 to 60, the same total shown in levelNum; a locked
+    /// level leaves the selection where it was.
     /// </summary>
     public void OnLevelSelected( int dir )
     {
-        selectLevel = Mathf.Clamp( selectLevel + dir , 1 , 60 );
-
-        OnLevelPressed( selectLevel );
+        OnLevelPressed( Mathf.Clamp( selectLevel + dir , 1 , 60 ) );
     }
 
     /// <summary>
