@@ -10,11 +10,13 @@ using Zombie3D;
 /// <summary>
 /// Each test starts from a clean engine, an empty save and the scenes the start fills.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
+    readonly string saveFolder = Directory.CreateTempSubdirectory().FullName;
+
     protected GameTest()
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
         Host.Reset();
         typeof(GameApp).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         // A destroyed singleton stays null, as in Unity; each test gets new ones.
@@ -26,6 +28,12 @@ public abstract class GameTest
             }
         }
         Program.FillScenes();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Directory.Delete(saveFolder, true);
     }
 
     protected static GameState State
