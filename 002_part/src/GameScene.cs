@@ -40,8 +40,7 @@ namespace Zombie3D
             player.Init(playerObject);
 
             DynamicData dynamicData = Singleton<DynamicData>.Instance;
-            dynamicData.KillNum = 0;
-            dynamicData.HeadShotNum = 0;
+            dynamicData.ClearLevelData(false);
             GameMode mode = dynamicData.gameMode;
             levelCtrl = mode == GameMode.ENDLESS ? new EndlessModeCtrl(this) : new LevelCtrl(this);
             if (mode == GameMode.DEFEND)
