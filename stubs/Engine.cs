@@ -1,4 +1,5 @@
-// Stand-in for Unity's Time, Application, PlayerPrefs (kept in a JSON file), Debug and Screen.
+// Stand-in for Unity's Time, Application, PlayerPrefs (kept in a JSON file), Debug, Screen and key
+// input.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -100,4 +101,17 @@ public static class Screen
 {
     public static int width = 1280;
     public static int height = 720;
+}
+
+public enum KeyCode
+{
+    Escape,
+}
+
+// A key that Host.PressKey presses is down during the next frame.
+public static class Input
+{
+    internal static KeyCode? pressed, down;
+
+    public static bool GetKeyDown(KeyCode key) => down == key;
 }

@@ -1,6 +1,7 @@
 // Stand-in only (no Unity counterpart): plays the engine's part. It holds the scene objects, runs
-// frames (Start, Update, coroutines, Invoke, triggers, Ticked, LateUpdate, end-of-frame destroy and
-// scene load), loads scenes from what the host put in Scenes, and resets everything for tests.
+// frames (keys, Start, Update, coroutines, Invoke, triggers, Ticked, LateUpdate, end-of-frame
+// destroy and scene load), loads scenes from what the host put in Scenes, presses keys, and resets
+// everything for tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -94,6 +95,8 @@ public static class Host
     public static void Frame(float dt = 1 / 30f)
     {
         Time.Advance(dt);
+        Input.down = Input.pressed;
+        Input.pressed = null;
         List<MonoBehaviour> fresh;
         while ((fresh = Behaviours().FindAll(b => b.live && !b.started)).Count > 0)
         {
@@ -140,6 +143,8 @@ public static class Host
             pendingOp.progress = 0.9f;
         }
     }
+
+    public static void PressKey(KeyCode key) => Input.pressed = key;
 
     public static void Run(float seconds, float dt = 1 / 30f)
     {
@@ -192,6 +197,7 @@ public static class Host
         Resources.cache.Clear();
         Physics.touching.Clear();
         Time.Reset();
+        Input.pressed = Input.down = null;
         PlayerPrefs.Load();
         Resetting?.Invoke();
     }

@@ -29,6 +29,8 @@ public class Object
     public override int GetHashCode() => base.GetHashCode();
     public static Object Instantiate(Object original) => Copier.Instantiate(original);
     public static T Instantiate<T>(T original) where T : Object => (T)Copier.Instantiate(original);
+    // Put under parent, keeping its local place, before Awake and OnEnable run.
+    public static Object Instantiate(Object original, Transform parent) => Copier.Instantiate(original, parent);
     // Destroyed at the end of the frame.
     public static void Destroy(Object obj) => Host.doomed.Add(obj);
     public static void DestroyObject(Object obj) => Destroy(obj);
@@ -303,7 +305,7 @@ public sealed class Coroutine : YieldInstruction
 // objects inside the copied tree pointed at their copies.
 static class Copier
 {
-    internal static Object Instantiate(Object original)
+    internal static Object Instantiate(Object original, Transform parent = null)
     {
         GameObject src = (original as Component)?.gameObject ?? (GameObject)original;
         Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -317,6 +319,10 @@ static class Copier
         {
             g.asset = false;
             Host.objects.Add(g);
+        }
+        if (parent != null)
+        {
+            copy.transform.SetParent(parent, false);
         }
         Host.Sync(copy);
         return map[original];

@@ -21,6 +21,11 @@ public class Transform : Component
     public Transform parent { get => parentT; set => SetParent(value); }
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
+    public void SetAsLastSibling()
+    {
+        parentT?.children.Remove(this);
+        parentT?.children.Add(this);
+    }
     public Vector3 forward => rotation * Vector3.forward;
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;

@@ -180,28 +180,31 @@ public class LevelPageTests : GameTest
         Assert.Null(Pages.GetUI(UIPage.UITeach));
     }
 
+    static void PressBack()
+    {
+        Host.PressKey(KeyCode.Escape);
+        Host.Run(1);
+    }
+
     [Fact]
-    public void BackKeyDoesWhatEachPageSays()
+    public void BackKeyGoesToThePageOnTop()
     {
         UILevel level = OpenLevelPage(1);
-        Pages.ShowUI(UIPage.UILottery).OnKeyBackPressed();
-        Assert.Null(Pages.GetUI(UIPage.UILottery));
-        level.OnAchivementPressed();
-        Pages.GetUI(UIPage.UIAchievementPanel).OnKeyBackPressed();
-        Host.Frame();
-        Assert.Null(Pages.GetUI(UIPage.UIAchievementPanel));
-        Pages.ShowUI(UIPage.UITeach, 2).OnKeyBackPressed();
+        level.OnDailyTaskPressed();
+        PressBack();
+        Assert.Null(Pages.GetUI(UIPage.UIDaily));
+        Assert.NotNull(Pages.GetUI(UIPage.UILevel));
+        // The level page opens the tutorial as it opens.
+        PlayerPrefs.SetInt("teach_step_2", 0);
+        ReopenLevelPage();
+        PressBack();
         Assert.NotNull(Pages.GetUI(UIPage.UITeach));
+        Assert.NotNull(Pages.GetUI(UIPage.UILevel));
         Pages.HideUI(UIPage.UITeach, true);
-
-        level.OnKeyBackPressed();
-        Host.Run(1);
+        Host.Frame();
+        PressBack();
         Assert.Null(Pages.GetUI(UIPage.UILevel));
-        Pages.GetUI(UIPage.UISelectGun).OnKeyBackPressed();
-        Host.Run(1);
-        // The level page's back opens the weapon page with the cover as the page to go back to.
-        Assert.Null(Pages.GetUI(UIPage.UISelectGun));
-        Assert.NotNull(Pages.GetUI(UIPage.UICover));
+        Assert.NotNull(Pages.GetUI(UIPage.UISelectGun));
     }
 
     [Fact]

@@ -17,8 +17,10 @@ namespace Zombie3D
         {
         }
 
+        // The back key closes the page unless the page says otherwise.
         public virtual void OnKeyBackPressed()
         {
+            Singleton<UIMgr>.Instance.HideUI(page, true);
         }
 
         // Pages that need set-up or clean-up extend these.

@@ -19,4 +19,11 @@ public class UICover : BaseUI
             });
         });
     }
+
+    /// <summary>
+    /// Empty: the cover is the first page, so the back key leaves it open.
+    /// </summary>
+    public override void OnKeyBackPressed()
+    {
+    }
 }

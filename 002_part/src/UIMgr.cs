@@ -5,7 +5,8 @@ namespace Zombie3D
 {
     /// <summary>
     /// Opens and closes pages, one open page per UIPage. Pages sit under a UI root of the current
-    /// scene, so a scene load takes them away and the next scene starts with input enabled.
+    /// scene, so a scene load takes them away and the next scene starts with input enabled. The
+    /// page last opened is on top and gets the back key.
     /// </summary>
     public class UIMgr : Singleton<UIMgr>
     {
@@ -40,11 +41,15 @@ namespace Zombie3D
             {
                 // The weapon page's prefab is "SelectGun": the tutorial finds it as "SelectGun(Clone)".
                 string prefabName = page == UIPage.UISelectGun ? "SelectGun" : page.ToString();
-                GameObject go = Instantiate(Resources.Load(PrefabPath + prefabName)) as GameObject;
-                go.transform.parent = UIRoot;
+                // Made under the root, so a page that its OnEnable opens (the tutorial) lies above it.
+                GameObject go = Instantiate(Resources.Load(PrefabPath + prefabName), UIRoot) as GameObject;
                 ui = go.GetComponent<BaseUI>();
                 ui.page = page;
                 pages[page] = ui;
+            }
+            else
+            {
+                ui.transform.SetAsLastSibling();
             }
             ui.gameObject.SetActive(true);
             ui.RefreshPage(param);
@@ -78,6 +83,24 @@ namespace Zombie3D
             if (ui.onCloseCallBack != null)
             {
                 ui.onCloseCallBack();
+            }
+        }
+
+        // The device back key goes to the page on top: the last open page under the UI root.
+        private void Update()
+        {
+            if (root == null || !root.interactable || !Input.GetKeyDown(KeyCode.Escape))
+            {
+                return;
+            }
+            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            {
+                BaseUI ui = root.transform.GetChild(i).GetComponent<BaseUI>();
+                if (ui != null && ui.gameObject.activeSelf)
+                {
+                    ui.OnKeyBackPressed();
+                    return;
+                }
             }
         }
 
