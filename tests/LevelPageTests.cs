@@ -159,15 +159,14 @@ public class LevelPageTests : GameTest
         Assert.True(teach.step02.activeSelf);
         Assert.Equal(teach.step02.transform, GameObject.Find("gun1").transform.parent);
 
+        // The gun slot opens the weapon page, which asks for the upgrade step.
         ((UILevel)Pages.GetUI(UIPage.UILevel)).OnUpgradePressed(0);
         Host.Run(1);
-        Assert.Null(Pages.GetUI(UIPage.UITeach));
         Assert.Equal(1, PlayerPrefs.GetInt("teach_step_2"));
-
-        // The weapon page asks for the upgrade step when it is opened from the main game.
-        UISelectGun weapons = (UISelectGun)Pages.ShowUI(UIPage.UISelectGun, 0, (int)UIPage.UIMainGame);
+        UISelectGun weapons = (UISelectGun)Pages.GetUI(UIPage.UISelectGun);
         teach = (UITeach)Pages.GetUI(UIPage.UITeach);
         Assert.True(teach.step03.activeSelf);
+        Assert.Equal(teach.step03.transform, GameObject.Find("upgrade").transform.parent);
         weapons.upgradeItems[0].OnUpgradePressed();
         Assert.True(teach.step04.activeSelf);
         Assert.Equal(teach.step04.transform, GameObject.Find("btnStart").transform.parent);
@@ -176,7 +175,8 @@ public class LevelPageTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("teach_step_3"));
         Assert.NotNull(Pages.GetUI(UIPage.UILevel));
         Assert.Null(Pages.GetUI(UIPage.UITeach));
-        Pages.ShowUI(UIPage.UISelectGun, 0, (int)UIPage.UIMainGame);
+        ((UILevel)Pages.GetUI(UIPage.UILevel)).OnUpgradePressed(0);
+        Host.Run(1);
         Assert.Null(Pages.GetUI(UIPage.UITeach));
     }
 

@@ -109,8 +109,8 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
             Invoke("OnSignPressed", 0.5f);
         }
         DoGMGAD();
-        // The new-battle tutorial step is only checked when the player arrives from the main game.
-        if(param[1] == (int)UIPage.UIMainGame)
+        // The new-battle tutorial step is only checked when the player arrives from the level page's gun slot.
+        if(param[1] == (int)UIPage.UILevel)
         {
             Singleton<UIMgr>.Instance.checkTeach((int)TeachState.TAKE_PART_IN_NEW_BATTLE);
         }
