@@ -262,7 +262,7 @@ public class LevelPlayTests : GameTest
     }
 
     [Fact]
-    public void DefendLevelEnemiesAttackTheTargetAndClearingTheLevelPaysNoLevelReward()
+    public void DefendLevelEnemiesAttackTheTargetAndClearingItPaysTheRewardTheLevelPageShows()
     {
         PlayLevel(3000, () => Dormant(EnemyType.E_PAPA, 100, 0, -10), GameMode.DEFEND);
         int cash = State.Cash;
@@ -274,7 +274,8 @@ public class LevelPlayTests : GameTest
         Host.Run(0.5f);
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.False(Data.GameFail);
-        Assert.Equal(cash, State.Cash);
+        // The level page shows, for defense and bounty, the reward of the highest level reached.
+        Assert.Equal(cash + State.GetLevelData(State.GetMaxLevelID()).reward, State.Cash);
     }
 
     [Fact]
@@ -296,6 +297,7 @@ public class LevelPlayTests : GameTest
         Assert.NotNull(Singleton<UIMgr>.Instance.GetUI(UIPage.UILevel));
         Assert.Equal(4, State.LevelNum);
         Assert.Equal(cash + State.GetLevelData(3).reward, State.Cash);
+        Assert.Equal(1, PlayerPrefs.GetInt("daily_task_NORMAL_LEVEL"));
         Assert.Contains("\"LevelNum\":4", PlayerPrefs.GetString("GameState"));
     }
 }

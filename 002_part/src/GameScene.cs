@@ -183,11 +183,16 @@ namespace Zombie3D
             GameState gameState = GameApp.GetInstance().GetGameState();
             int level = Singleton<DynamicData>.Instance.SelectLevel;
             gameState.PassLevel(level);
-            // 赏金、守护、竞技场关卡没有关卡表行，也没有关卡奖励
-            LevelCfg levelCfg = gameState.GetLevelData(level);
+            // 赏金、守护关卡没有关卡表行，付关卡页显示的最高关卡奖励；竞技场没有关卡奖励
+            GameMode mode = Singleton<DynamicData>.Instance.gameMode;
+            LevelCfg levelCfg = gameState.GetLevelData(mode == GameMode.REWARD || mode == GameMode.DEFEND ? gameState.GetMaxLevelID() : level);
             if (levelCfg != null)
             {
                 gameState.Alert_cash(levelCfg.reward);
+            }
+            if (mode == GameMode.NORMAL)
+            {
+                Singleton<DailyTaskMgr>.Instance.AddDailyTaskNum(DailyTask.NORMAL_LEVEL, 1, true);
             }
             GameApp.GetInstance().Save();
             EndLevel();
