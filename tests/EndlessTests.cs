@@ -20,12 +20,13 @@ public class EndlessTests : GameTest
         get { return (UIEndlessAccount)Singleton<UIMgr>.Instance.GetUI(UIPage.UIEndlessAccount); }
     }
 
-    // The arena scene as the level holds it: the GameScript and a wave spawner of two walkers in
-    // front of the player.
+    // The arena scene as the level holds it: the GameScript and a wave spawner, to the player's
+    // right, of two walkers in front of the player.
     static void BuildArenaScene()
     {
         new GameObject("GameScript").AddComponent<GameScript>();
         GameObject spawnObject = new GameObject("WaveSpawn");
+        spawnObject.transform.position = new Vector3(5, 0, 0);
         spawnObject.SetActive(false);
         WaveEnemySpawnScript spawn = spawnObject.AddComponent<WaveEnemySpawnScript>();
         spawn._colliderScript = spawnObject.AddComponent<EnemySpawnCollider>();
@@ -102,22 +103,19 @@ public class EndlessTests : GameTest
     }
 
     [Fact]
-    public void LuckyBoxShowsOnRadarAndGivesBuffWithThirtySecondBar()
+    public void WaveDropsLuckyBoxThatShowsOnRadarAndGivesBuffWithThirtySecondBar()
     {
         UIEndlessMode hud = StartArena();
-        // A box dropped in the running level, to the player's right.
-        GameObject box = new GameObject("LuckyBox");
-        box.transform.position = new Vector3(5, 0, 0);
-        box.AddComponent<BoxCollider>().isTrigger = true;
-        box.AddComponent<LuckyBox>().bType = BuffType.DEFENCE;
-        Host.Frame();
+        Host.Run(4);
+        // The box lies at the wave spawner, to the player's right.
+        LuckyBox box = GameObject.Find("LuckyBox(Clone)").GetComponent<LuckyBox>();
         List<Vector2> radar = (List<Vector2>)typeof(GameScene).GetField("radarBoxes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Scene);
         Assert.Equal(5f, radar[0].x, 3);
         Scene.GetPlayer().GetTransform().position = new Vector3(5, 0, 0);
         Host.Frame();
-        Assert.Null(GameObject.Find("LuckyBox"));
+        Assert.Null(GameObject.Find("LuckyBox(Clone)"));
         Assert.True(hud.buffRoot.activeSelf);
-        Assert.Equal("icon_defence", hud.buffIcon.sprite.name);
+        Assert.Same(hud.icons[(int)box.bType], hud.buffIcon.sprite);
         Host.Run(15);
         Assert.Equal(0.5f, hud.buffSlider.value, 1);
     }

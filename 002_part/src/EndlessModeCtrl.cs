@@ -5,8 +5,8 @@ namespace Zombie3D
 {
     /// <summary>
     /// Endless mode: a 3-2-1-START count-down, then a wave on every WaveEnemySpawnScript of the
-    /// scene. A cleared wave opens the account page, whose Next starts the next count-down; the
-    /// player's death opens it as a failure.
+    /// scene, and a lucky box at one of them. A cleared wave opens the account page, whose Next
+    /// starts the next count-down; the player's death opens it as a failure.
     /// </summary>
     public class EndlessModeCtrl : LevelCtrl
     {
@@ -93,6 +93,11 @@ namespace Zombie3D
                 spawn.DoReset();
                 spawn.CreateEnemy(wave);
             }
+            // 每波在随机一个产生器的位置掉落一个幸运箱，没捡的留在原地
+            GameObject box = Object.Instantiate(Resources.Load("Prefabs/LuckyBox")) as GameObject;
+            box.transform.position = waveSpawns[Random.Range(0, waveSpawns.Count)].transform.position;
+            box.GetComponent<LuckyBox>().bType = Random.Range(0, 2) == 0 ? BuffType.DAMAGE : BuffType.DEFENCE;
+            ui.DoTipLuckyBox();
             ui.DoTipInAnimation(wave);
             tipTimer = tipTime;
             ui.SetEnemyNum(enemyNum);
