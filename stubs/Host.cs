@@ -1,7 +1,7 @@
 // Stand-in only (no Unity counterpart): plays the engine's part. It holds the scene objects, runs
 // frames (keys, Start, Update, coroutines, Invoke, triggers, Ticked, LateUpdate, end-of-frame
-// destroy and scene load), loads scenes from what the host put in Scenes, presses keys, and resets
-// everything for tests.
+// destroy and scene load), loads scenes from what the host put in Scenes, and resets everything
+// for tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
