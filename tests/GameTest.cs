@@ -42,6 +42,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The device back key, and a second for the page's fade.
+    /// </summary>
+    protected static void PressBack()
+    {
+        Host.PressKey(KeyCode.Escape);
+        Host.Run(1);
+    }
+
+    /// <summary>
     /// Start → Main, as the player launches the game.
     /// </summary>
     protected static void Launch()

@@ -180,12 +180,6 @@ public class LevelPageTests : GameTest
         Assert.Null(Pages.GetUI(UIPage.UITeach));
     }
 
-    static void PressBack()
-    {
-        Host.PressKey(KeyCode.Escape);
-        Host.Run(1);
-    }
-
     [Fact]
     public void BackKeyGoesToThePageOnTop()
     {

@@ -115,8 +115,7 @@ public class RewardsTests : GameTest
         Host.Run(1.1f);
         Assert.True(entry.redPoint.activeSelf);
         Assert.False(entry.time.gameObject.activeSelf);
-        Host.PressKey(KeyCode.Escape);
-        Host.Frame();
+        PressBack();
         lottery = OpenLottery(level);
         Assert.Equal(new[] { false, true, false }, lottery.freeBtn.Select(button => button.activeSelf));
         State.Alert_diamond(8 - State.Diamond);
