@@ -5,11 +5,11 @@ using System.IO;
 namespace UnityEngine;
 
 // Reads a local file (a path or a file:// url) at once; there is no network, so any other url fails.
-public class WWW : CustomYieldInstruction
+public class WWW : CustomYieldInstruction, IDisposable
 {
     public readonly bool isDone = true;
     public readonly string error;
-    readonly byte[] bytes;
+    byte[] bytes;
 
     public WWW(string url)
     {
@@ -29,6 +29,8 @@ public class WWW : CustomYieldInstruction
             return png ? new Texture2D(BigEndian(16), BigEndian(20)) : new Texture2D(1, 1);
         }
     }
+
+    public void Dispose() => bytes = null;
 
     int BigEndian(int at) => bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
 }

@@ -205,6 +205,8 @@ public class MonoBehaviour : Behaviour
         }
         return c;
     }
+
+    public void StopAllCoroutines() => Host.routines.RemoveAll(c => c.owner == this);
 }
 
 public class YieldInstruction

@@ -152,6 +152,21 @@ public class EndlessTests : GameTest
     }
 
     [Fact]
+    public void LossAfterWonWavesPaysEveryWaveTheTotalsShow()
+    {
+        StartArena();
+        PlayWaveOneDownTo(0);
+        int cash = State.Cash, diamond = State.Diamond;
+        Account.OnNextPressed();
+        Host.Frame();
+        DieInWaveOne();
+        // two kills + wave 1 cash 50 + wave 2 cash 75
+        Assert.Equal(cash + 127, State.Cash);
+        Assert.Equal("127", Account.totalCash.text);
+        Assert.Equal(diamond + int.Parse(Account.totalDia.text), State.Diamond);
+    }
+
+    [Fact]
     public void NextStartsTheNextCountDownAndWaveTwo()
     {
         UIEndlessMode hud = StartArena();
@@ -247,6 +262,8 @@ public class EndlessTests : GameTest
         // Wave 10: cash 275, diamonds "1;2;3" at rolls up to "59;89;99".
         foreach (int[] rollDiamonds in new[] { new[] { 59, 1 }, new[] { 60, 2 }, new[] { 99, 3 } })
         {
+            // Each loss ends its own run, which starts with no mission rewards.
+            Scene.EndLessMissionCash = Scene.EndLessMissionDiamond = 0;
             int cash = State.Cash, diamond = State.Diamond;
             Random.InitState(SeedRolling(rollDiamonds[0]));
             Singleton<UIMgr>.Instance.ShowUI(UIPage.UIEndlessAccount, 0, 0, 10);
@@ -254,6 +271,7 @@ public class EndlessTests : GameTest
             Assert.Equal(diamond + rollDiamonds[1], State.Diamond);
         }
         int before = State.Cash;
+        Scene.EndLessMissionCash = Scene.EndLessMissionDiamond = 0;
         Singleton<UIMgr>.Instance.ShowUI(UIPage.UIEndlessAccount, 0, 0, 40);
         Assert.Equal(before + 775, State.Cash);
     }

@@ -143,14 +143,14 @@ public class LevelPlayTests : GameTest
         PlayLevel(1, () => trigger = Trigger(new EnemySpawn { type = EnemyType.E_ZOMBIE, count = 5 }, new EnemySpawn { type = EnemyType.E_DOG, from = SpawnFromType.GRAVE, count = 1 }));
         MissionInfo mission = Mission;
         mission.relatedTriggerID = trigger.id = 7;
-        trigger.limit = 1;
+        trigger.limit = 2;
         WalkTo(0, 5);
         List<float> spawnedAt = new List<float>();
         List<int> shots = new List<int>();
         for (int round = 0; round < 3; round++)
         {
             Host.Run(1);
-            // Spawning waits while more than limit are alive.
+            // Spawning waits while limit are alive.
             Assert.Equal(2, Enemies.Count);
             spawnedAt.AddRange(Enemies.Select(e => e.GetTransform().position.x));
             Enemies.ForEach(e => shots.Add(ShootDead(e)));
@@ -207,6 +207,32 @@ public class LevelPlayTests : GameTest
         ShootDead(Enemies[0]);
         Host.Run(0.5f);
         Assert.Equal(new[] { 0f, 5f, 10f }, Enemies.Select(e => e.GetTransform().position.x).OrderBy(x => x));
+    }
+
+    [Fact]
+    public void PauseAndResumeKeepOneSpawnChainAndItsBreak()
+    {
+        WaveEnemySpawnScript wave = null;
+        PlayLevel(1, () =>
+        {
+            WaveEnemySpawnInfo second = Entry(1, 0, 20);
+            second.isBreak = true;
+            wave = Wave(Entry(0, -5, 20), second, Entry(0, 5, 20));
+        });
+        WalkTo(0, 5);
+        Host.Run(0.5f);
+        // Once while the second entry waits its delay, once while the wave waits at the break.
+        for (int i = 0; i < 2; i++)
+        {
+            wave.DoPause();
+            wave.DoResume();
+            Host.Run(0.8f);
+        }
+        Host.Run(1);
+        Assert.Equal(2, Enemies.Count);
+        Enemies.ForEach(e => ShootDead(e));
+        Host.Run(0.5f);
+        Assert.Equal(5, Enemies.Single().GetTransform().position.x);
     }
 
     [Fact]

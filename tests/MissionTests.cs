@@ -125,6 +125,32 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void WaveKilledDuringItsLastSpawnWaitStillClearsTheMission()
+    {
+        PlayerPrefs.SetInt(SavedMissionKey, 2);
+        EnemySpawnTrigger trigger = null;
+        PlayLevel(() => trigger = Wave(1, 1));
+        trigger.DoCreateEnemy();
+        Host.Run(0.1f);
+        KillAll();
+        Host.Run(1);
+        Assert.Equal(3, Mission.id);
+    }
+
+    [Fact]
+    public void LastMissionPaysItsPrizeAndStaysCurrent()
+    {
+        PlayerPrefs.SetInt(SavedMissionKey, 4);
+        Dialog dialog = Talk(4, DialogEndAction.None, "Thank you", "Take this");
+        dialog.infos[1].getPrize = true;
+        PlayLevel(() => Npc(1, -1, dialog));
+        Tap(Panel);
+        Assert.Equal(4, Mission.id);
+        Assert.Equal(4, PlayerPrefs.GetInt(SavedMissionKey));
+        Assert.Equal("获得物品:ID=1,数量=500", GameObject.Find("FlagText(Clone)").GetComponent<FlagText>().content.text);
+    }
+
+    [Fact]
     public void TouchingNpcOpensDialogTapsAdvanceLinesAndPrizeLineMovesMission()
     {
         Dialog dialog = Talk(1, DialogEndAction.None, "Help us", "Take this");
@@ -185,6 +211,30 @@ public class MissionTests : GameTest
         Assert.Equal(6, npc.transform.position.z, 0.3f);
         Assert.Equal(4, Mission.id);
         Assert.Equal(4, PlayerPrefs.GetInt(SavedMissionKey));
+    }
+
+    [Fact]
+    public void NpcStopsAfterItsLastPointWhetherPassedOrLeftWalking()
+    {
+        NPCBase passes = null, leaves = null;
+        PlayLevel(() =>
+        {
+            passes = Npc(1, -1);
+            leaves = Npc(2, -1);
+            foreach (NPCBase npc in new[] { passes, leaves })
+            {
+                NpcPathPoint end = new GameObject("end").AddComponent<NpcPathPoint>();
+                end.transform.position = new Vector3(0, 0, 3);
+                end.arriveState = npc == passes ? NPCSTATE.Idle : NPCSTATE.Walk;
+                npc.pathPoints = new List<NpcPathPoint> { end };
+            }
+        });
+        passes.DoActive();
+        leaves.DoActive();
+        Host.Run(2);
+        Assert.Equal(NPCSTATE.Idle, passes.state);
+        Assert.Equal(NPCSTATE.Idle, leaves.state);
+        Assert.Equal(3, leaves.transform.position.z, 0.3f);
     }
 
     [Fact]

@@ -81,6 +81,9 @@ public class RewardsTests : GameTest
         UILottery lottery = OpenLottery(OpenLevelPage());
         int cash = State.Cash, diamond = State.Diamond;
         lottery.OnLotteryItemPressed(0);
+        // The back key is held until the reel stops.
+        PressBack();
+        Assert.True(lottery.gameObject.activeSelf);
         AssertPaid(StopReel(lottery, 0), cash, diamond);
 
         cash = State.Cash;

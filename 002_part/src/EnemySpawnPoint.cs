@@ -70,8 +70,8 @@ public class EnemySpawnTrigger : MonoBehaviour {
 			yield return new WaitForSeconds(es.delay);
 			for (int i = 0; i < es.count; i++)
             {
-                // Pauses only while more than limit are alive. With limit 6, spawning stops at 7.
-                while(enemys.Count > limit)
+                // Pauses while limit are alive, so no more than limit are alive at once.
+                while(enemys.Count >= limit)
                 {
                     yield return 0;
                 }
@@ -85,6 +85,11 @@ public class EnemySpawnTrigger : MonoBehaviour {
 	    
 
 		allSpawned = true;
+		// Enemies that all died during the last wait end the wave here.
+		if (enemys.Count == 0)
+		{
+			OnEnemyDieCallBack(string.Empty);
+		}
 	}
 	
 	void CreateEnemyPrefab(EnemyType type,SpawnFromType from,int spawnNum,int index)

@@ -43,10 +43,10 @@ public class GunUpgradeItem : MonoBehaviour
         OnCashChanged();
     }
 
-    void Awake()
+    void OnEnable()
     {
-        // Registered in Awake but removed in OnDisable, so a row disabled and enabled again is no
-        // longer notified of cash changes.
+        // Registered while the row is enabled, so a row disabled and enabled again is still
+        // notified of cash changes.
         GameApp.GetInstance().GetGameState().RegisterCashNum(OnCashChanged);
     }
 
@@ -124,8 +124,10 @@ public class GunUpgradeItem : MonoBehaviour
 
     private void OnCashChanged()
     {
-        // Strictly greater than price, so cash exactly equal to the price shows no red point.
-        redPoint.SetActive(GameApp.GetInstance().GetGameState().Cash > price && wp.Exist == WeaponExistState.Owned);
+        // Strictly greater than price in its currency (a negative price is in diamonds), so money
+        // exactly equal to the price shows no red point.
+        GameState state = GameApp.GetInstance().GetGameState();
+        redPoint.SetActive((price > 0 ? state.Cash > price : state.Diamond > -price) && wp.Exist == WeaponExistState.Owned);
     }
 
     private void RefreshDatas()

@@ -90,12 +90,12 @@ public class MissionInfo
             // Each entry must contain '_', or infos[1] throws IndexOutOfRangeException.
             string[] infos = s.Split('_');
             // item_count
-            text += "ID=" + infos[0] + ",数量=" + infos[1];
+            text += "ID=" + infos[0] + ",数量=" + infos[1] + ";";
 
         }
         
 
-        GameApp.GetInstance().ShowTip(text);
+        GameApp.GetInstance().ShowTip(text.TrimEnd(';'));
     }
 
     

@@ -148,8 +148,12 @@ public class MissionMgr : Singleton<MissionMgr> {
         curMission.SubmitMission();
 
         // 指向新的任务，并通知对应的NPC。
-        curMission = allMissions[curMission.nextMission];
-        // curMission already points at nextMission here, so NPCs are given the new mission.
+        if (curMission.nextMission != -1)
+        {
+            curMission = allMissions[curMission.nextMission];
+        }
+        // curMission already points at nextMission here (the last mission, whose nextMission is -1,
+        // stays current), so NPCs are given the new mission.
         Singleton<NPCMgr>.Instance.ChangeNpcMission(curMission);
 
         // 记录任务

@@ -209,6 +209,13 @@ public class NPCBase : MonoBehaviour {
     
     void doWalk()
     {
+        // 路径走完(最后一点被经过或以Walk离开)时停下，重新响应玩家
+        if (targetPointIndex >= pathPoints.Count)
+        {
+            beActived = false;
+            SetState(NPCSTATE.Idle);
+            return;
+        }
         // 向目标点推进
         if ((transform.position - pathPoints[targetPointIndex].transform.position).magnitude < 0.2f)
         {

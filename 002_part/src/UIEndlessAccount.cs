@@ -182,15 +182,15 @@ public class UIEndlessAccount : BaseUI
         totalCash.text = (killNum + gameScene.EndLessMissionCash + headShotNum).ToString();
         totalDia.text = gameScene.EndLessMissionDiamond.ToString();
 
-        textMissionDia.gameObject.SetActive(gameScene.EndLessMissionDiamond == 0);
+        textMissionDia.gameObject.SetActive(gameScene.EndLessMissionDiamond != 0);
 
         //检查是否要计算临时金钱。
         if (!isWin)
         {
-            // On a loss the rewards are credited right away. On a win they are credited in
-            // OnBackPressed instead.
-            GameApp.GetInstance().GetGameState().Alert_cash(killNum + missionCash + headShotNum);
-            GameApp.GetInstance().GetGameState().Alert_diamond(missionDia);
+            // On a loss the rewards of every wave played are credited right away. On a win they
+            // are credited in OnBackPressed instead.
+            GameApp.GetInstance().GetGameState().Alert_cash(killNum + gameScene.EndLessMissionCash + headShotNum);
+            GameApp.GetInstance().GetGameState().Alert_diamond(gameScene.EndLessMissionDiamond);
         }
 
     }
@@ -297,7 +297,7 @@ public class UIEndlessAccount : BaseUI
             totalCash.text = (killNum + gameScene.EndLessMissionCash + headShotNum).ToString();
             totalDia.text = gameScene.EndLessMissionDiamond.ToString();
 
-            textMissionDia.gameObject.SetActive(gameScene.EndLessMissionDiamond == 0);
+            textMissionDia.gameObject.SetActive(gameScene.EndLessMissionDiamond != 0);
 
             // Disabling the button stops a second doubling from this page.
             btnDouble.interactable = false;
@@ -310,8 +310,8 @@ public class UIEndlessAccount : BaseUI
     {
         if(isWin)
         {
-            GameApp.GetInstance().GetGameState().Alert_cash(killNum + missionCash + headShotNum);
-            GameApp.GetInstance().GetGameState().Alert_diamond(missionDia);
+            GameApp.GetInstance().GetGameState().Alert_cash(killNum + gameScene.EndLessMissionCash + headShotNum);
+            GameApp.GetInstance().GetGameState().Alert_diamond(gameScene.EndLessMissionDiamond);
         }
 
         Singleton<SoundManager>.Instance.PlayEffect(Singleton<ResourceConfigScript>.Instance.btnAudio);

@@ -164,8 +164,9 @@ public class UIEndlessMode : BaseUI
         {
             tipBox[i].DORestartById("luckyBox");
         }
-        // The lucky-box tip plays backwards two seconds after it starts. Calling this again within
-        // those two seconds starts a second coroutine, and the earlier one hides the tip early.
+        // The lucky-box tip plays backwards two seconds after the last call: an earlier call's
+        // countdown is stopped, so it cannot hide the new tip early.
+        StopAllCoroutines();
         StartCoroutine(HideLuckyBox());
     }
 

@@ -75,6 +75,8 @@ public class UILottery : BaseUI
 
     public override void RefreshPage(params int[] param)
     {
+        // One chain of lights: the one an earlier refresh started is stopped first.
+        StopAllCoroutines();
         StartCoroutine(DoLights());
         for (int i = 0; i < lotteryState.Length; i++)
         {
@@ -129,10 +131,12 @@ public class UILottery : BaseUI
 
     public override void OnKeyBackPressed()
     {
-
+        // Held, as the back button is, until every reel has stopped.
+        if (btnBack.interactable)
+        {
             Singleton<SoundManager>.Instance.PlayEffect(Singleton<ResourceConfigScript>.Instance.btnAudio);
             Singleton<UIMgr>.Instance.HideUI(page);
-        
+        }
     }
 
 }

@@ -171,6 +171,7 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
             gmgIcon.SetActive(true);
             gmgIcon.GetComponent<Image>().sprite = sprite;
         }
+        URL.Dispose();
     }
 
     public void OnSignPressed() {

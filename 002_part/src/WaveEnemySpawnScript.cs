@@ -61,6 +61,8 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
     // 产生敌怪时，是否暂停，（挑战赛失败时，不再产生怪物）
     //-------------------------------------------
     private bool isPause = false;
+    // 产怪链是否因暂停停下，恢复时只重启这一条。
+    private bool isChainPaused = false;
 
     protected int endlessModeWaveCount;
 
@@ -127,9 +129,10 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
         }
         else if (!isBreak && !isPause)
         {
-            // While paused, the chain stops here; DoResume restarts it.
             StartCoroutine(DoCreateEnemy());
         }
+        // While paused, the chain stops here; DoResume restarts it.
+        isChainPaused = !allSpawned && !isBreak && isPause;
     }
 
     public void DoReset()
@@ -149,10 +152,11 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
     {
         Debug.Log("DoResume");
         isPause = false;
-        if (!allSpawned)
+        // Only a chain that the pause stopped restarts: one still waiting its delay goes on by
+        // itself, and one stopped at a break waits for the wave to be cleared.
+        if (isChainPaused)
         {
-            // If the chain was already stopped by a break, this restarts spawning early, without
-            // waiting for the wave to be cleared.
+            isChainPaused = false;
             StartCoroutine(DoCreateEnemy());
         }
     }
