@@ -122,7 +122,7 @@ internal class Push
                 _callback(result, type, reason, (int)time);
             }
 
-            GameObject.DestroyObject(resultCB);
+            GameObject.DestroyObject(resultCB.gameObject);
         };
         mJava.CallStatic("ShowWithCallbackName", position, resultCB.name);
     }
