@@ -80,7 +80,7 @@ namespace Zombie3D
                     num = gameState.Diamond;
                     break;
                 case AchievementType.Achievement_KillZombie:
-                    num = (int)Singleton<DynamicData>.Instance.totalKillNum;
+                    num = Singleton<DynamicData>.Instance.totalKillNum;
                     break;
                 case AchievementType.Achievement_LoginCount:
                     num = SignManager.Instance.LoginDayNum;
@@ -101,7 +101,7 @@ namespace Zombie3D
                     }
                     break;
                 case AchievementType.Achievement_HeadShotCount:
-                    num = (int)Singleton<DynamicData>.Instance.totalHeadShotNum;
+                    num = Singleton<DynamicData>.Instance.totalHeadShotNum;
                     break;
             }
             return num;
