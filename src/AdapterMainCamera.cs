@@ -49,31 +49,31 @@ public class AdapterMainCamera : MonoBehaviour {
 		float halfFOV = (theCamera.fieldOfView * 0.5f) * Mathf.Deg2Rad;
 		float aspect = theCamera.aspect;
  
-		float hight = distance * Mathf.Tan(halfFOV);
-		float width = hight * aspect;
+		float height = distance * Mathf.Tan(halfFOV);
+		float width = height * aspect;
  
 		// UpperLeft
 		corners[0]  = tx.position;
 		corners[0] -= tx.right * width;
-		corners[0] += tx.up * hight;
+		corners[0] += tx.up * height;
 		corners[0] += tx.forward * distance;
  
 		// UpperRight
 		corners[1]  = tx.position;
 		corners[1] += tx.right * width;
-		corners[1] += tx.up * hight;
+		corners[1] += tx.up * height;
 		corners[1] += tx.forward * distance;
  
 		// DownLeft
 		corners[2]  = tx.position;
 		corners[2] -= tx.right * width;
-		corners[2] -= tx.up * hight;
+		corners[2] -= tx.up * height;
 		corners[2] += tx.forward * distance;
  
 		// DownRight
 		corners[3]  = tx.position;
 		corners[3] += tx.right * width;
-		corners[3] -= tx.up * hight;
+		corners[3] -= tx.up * height;
 		corners[3] += tx.forward * distance;
 
 		return corners;
