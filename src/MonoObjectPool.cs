@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MonoObjectPool<T> where T : MonoBehaviour
 {
-    private T templete;
+    private T template;
     private Stack<T> m_Objects;
     private Dictionary<string, T> inUse;
 
@@ -16,17 +16,17 @@ public class MonoObjectPool<T> where T : MonoBehaviour
     {
         m_Objects = new Stack<T>();
         inUse = new Dictionary<string, T>();
-        templete = t;
+        template = t;
         // The template is hidden, so it serves only as the prototype and is never handed out.
-        templete.gameObject.SetActive(false);
+        template.gameObject.SetActive(false);
     }
 
     private T create()
     {
-        T obj = Object.Instantiate<T>(templete);
+        T obj = Object.Instantiate<T>(template);
         // Clones sit beside the template under the same parent, at zero local position and unit
         // scale.
-        obj.transform.parent = templete.transform.parent;
+        obj.transform.parent = template.transform.parent;
         obj.transform.localScale = Vector3.one;
         obj.transform.localPosition = Vector3.zero;
         return obj;
