@@ -142,12 +142,12 @@ public class LotteryItem : MonoBehaviour
         {
             case LotteryType.CASH:
                 gameState.Alert_cash(info.num);
-                Singleton<UIMgr>.Instance.ShowUI(UIPage.UIShowTip, info.num, 0);
+                Singleton<UIMgr>.Instance.ShowUI(UIPage.UIShowTip, info.num, (int)TipType.CASH);
                 GameApp.GetInstance().Save();
                 break;
             case LotteryType.DIAMOND:
                 gameState.Alert_diamond(info.num);
-                Singleton<UIMgr>.Instance.ShowUI(UIPage.UIShowTip, info.num, 1);
+                Singleton<UIMgr>.Instance.ShowUI(UIPage.UIShowTip, info.num, (int)TipType.DIAMOND);
                 GameApp.GetInstance().Save();
                 break;
             case LotteryType.GUN:

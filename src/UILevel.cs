@@ -182,7 +182,7 @@ public class UILevel : BaseUI {
     public void OnEnable()
     {
         base.OnEnable();
-        Singleton<UIMgr>.Instance.checkTeach(2);
+        Singleton<UIMgr>.Instance.checkTeach((int)TeachState.SELECT_GUN);
     }
 
     /// <summary>
@@ -296,7 +296,7 @@ public class UILevel : BaseUI {
     {
         switch ( index )
         {
-            case 1:
+            case (int)GameMode.REWARD:
                 if ( gameState.GetMaxLevelID() <= 3 )
                 {
                     tip.GetComponent<Text>().text = "LEVEL " + 4 + " UNLOCK";
@@ -304,7 +304,7 @@ public class UILevel : BaseUI {
                     return;
                 }
                 break;
-            case 2:
+            case (int)GameMode.DEFEND:
                 if ( gameState.GetMaxLevelID() <= 5 )
                 {
                     tip.GetComponent<Text>().text = "LEVEL " + 6 + " UNLOCK";
@@ -312,7 +312,7 @@ public class UILevel : BaseUI {
                     return;
                 }
                 break;
-            case 3:
+            case (int)GameMode.ENDLESS:
                 if ( gameState.GetMaxLevelID() <= 7 )
                 {
                     tip.GetComponent<Text>().text = "LEVEL " + 8 + " UNLOCK";
