@@ -151,10 +151,9 @@ public class LotteryItem : MonoBehaviour
                 GameApp.GetInstance().Save();
                 break;
             case LotteryType.GUN:
-                List<Weapon> weapons = gameState.GetWeapons();
                 // Only the first weapon with a matching name becomes owned. With no match, nothing
                 // is granted or saved.
-                foreach (Weapon weapon in weapons)
+                foreach (Weapon weapon in gameState.GetWeapons())
                 {
                     if (weapon.Name == info.gunName)
                     {

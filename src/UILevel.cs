@@ -215,8 +215,7 @@ public class UILevel : BaseUI {
     {
         for ( int i = 0; i < list.Count; i++ )
         {
-            DOTweenAnimation animation = list[ i ].GetComponent<DOTweenAnimation>();
-            animation.DORestart( false );
+            list[ i ].GetComponent<DOTweenAnimation>().DORestart( false );
         }
     }
 
