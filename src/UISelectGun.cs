@@ -281,7 +281,7 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
 		int price = wp.WConf.price;
 		// The sign of the configured price picks the currency. A positive price is paid in cash,
 		// and zero or a negative price is paid in diamonds of that magnitude.
-		TipType tt = (TipType)(wp.WConf.price > 0 ? (int)TipType.CASH : (int)TipType.DIAMOND);
+		TipType tt = wp.WConf.price > 0 ? TipType.CASH : TipType.DIAMOND;
 		bool isEnough =  price > 0 ? 
 			GameApp.GetInstance().GetGameState().Alert_cash(- price) :
 				GameApp.GetInstance().GetGameState().Alert_diamond(price);
