@@ -12,8 +12,7 @@ public class ParticalDepth : MonoBehaviour
         Renderer[] allRenders = GetComponentsInChildren<Renderer>();
         for (int i = 0, length = allRenders.Length; i < length; i++)
         {
-            Renderer r = allRenders[i];
-            r.sortingOrder = order;
+            allRenders[i].sortingOrder = order;
         }
     }
 }

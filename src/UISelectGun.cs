@@ -94,9 +94,8 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
 
 		for(int index = 0;index < upgradeItems.Length;index++)
 		{
-			var item = upgradeItems[index];
 			// Upgrade items call back here so the firepower text follows an upgrade.
-			item.upgradeCallBack = RefreshFirePower;
+			upgradeItems[index].upgradeCallBack = RefreshFirePower;
 		}
 
         SetInfo(param[0],(UIPage)param[1]);
@@ -547,8 +546,7 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
     {
         Weapon wp = selectWeapons[selectIndex];
         gunName.text = wp.Name;
-        WeaponExistState wes = wp.Exist;
-        if (wes == WeaponExistState.Owned)
+        if (wp.Exist == WeaponExistState.Owned)
         {
             btnBuy.gameObject.SetActive(false);
             btnCharge.gameObject.SetActive(false);
