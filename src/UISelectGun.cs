@@ -94,9 +94,8 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
 
 		for(int index = 0;index < upgradeItems.Length;index++)
 		{
-			var item = upgradeItems[index];
 			// Upgrade items call back here so the firepower text follows an upgrade.
-			item.upgradeCallBack = RefreshFirePower;
+			upgradeItems[index].upgradeCallBack = RefreshFirePower;
 		}
 
         SetInfo(param[0],(UIPage)param[1]);
@@ -281,7 +280,7 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
 		int price = wp.WConf.price;
 		// The sign of the configured price picks the currency. A positive price is paid in cash,
 		// and zero or a negative price is paid in diamonds of that magnitude.
-		TipType tt = (TipType)(wp.WConf.price > 0 ? (int)TipType.CASH : (int)TipType.DIAMOND);
+		TipType tt = wp.WConf.price > 0 ? TipType.CASH : TipType.DIAMOND;
 		bool isEnough =  price > 0 ? 
 			GameApp.GetInstance().GetGameState().Alert_cash(- price) :
 				GameApp.GetInstance().GetGameState().Alert_diamond(price);
@@ -547,8 +546,7 @@ public class UISelectGun : BaseUI, IPointerDownHandler, IDragHandler, IPointerUp
     {
         Weapon wp = selectWeapons[selectIndex];
         gunName.text = wp.Name;
-        WeaponExistState wes = wp.Exist;
-        if (wes == WeaponExistState.Owned)
+        if (wp.Exist == WeaponExistState.Owned)
         {
             btnBuy.gameObject.SetActive(false);
             btnCharge.gameObject.SetActive(false);
