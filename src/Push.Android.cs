@@ -8,7 +8,7 @@ internal class Push
     /// <summary>
     /// 包名
     /// </summary>
-    readonly string AdndroidAdPackageName = "com.midavik.intouch.GoogleAds";
+    readonly string AndroidAdPackageName = "com.midavik.intouch.GoogleAds";
 
     /// <summary>
     /// 墙的引擎
@@ -25,7 +25,7 @@ internal class Push
     {
         if (null == mJava)
         {
-            mJava = new AndroidJavaClass(AdndroidAdPackageName);
+            mJava = new AndroidJavaClass(AndroidAdPackageName);
         }
 
         if (null == mActivity)
@@ -48,8 +48,8 @@ internal class Push
     /// <param name="_onGotDatas">获取完成的回调</param>
     /// <param name="isOnlyOne">一次性获取点击发送实际需要的所有点
     /// 如果为true应该只获取position参数指定的位置</param>
-    /// <param name="positioin">广告要显示的场景</param>
-    public void GetGamePromotionData(bool isOnlyOne, int positioin, Action<List<GameShowData>> _onGotDatas)
+    /// <param name="position">广告要显示的场景</param>
+    public void GetGamePromotionData(bool isOnlyOne, int position, Action<List<GameShowData>> _onGotDatas)
     {
 
     }
