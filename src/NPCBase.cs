@@ -40,15 +40,15 @@ public class NPCBase : MonoBehaviour {
 	protected float renderAlpha = 1;
 
     // 处理一次性动作队列
-    protected List<NPCSTATE> stateToExcute;
+    protected List<NPCSTATE> stateToExecute;
 	protected int stateIndex = 0;
-	protected bool isExcuteStateList = false;
+	protected bool isExecuteStateList = false;
     protected string curAnimationName;
     protected float aniStartTime;
 
     // 标记
     protected int relatedMissionId;                           // 是否为护送型NPC,执行任务的ID,这里的处理不算好
-    protected bool beActived = false;                         // 是否被激活了
+    protected bool isActivated = false;                       // 是否被激活了
 
     #region 基本方法
     
@@ -71,7 +71,7 @@ public class NPCBase : MonoBehaviour {
     {
         // 绑定当前任务的为护送NPC; 未绑定任务的NPC常驻, 其余只在领取或交付当前任务时出现
         relatedMissionId = bindMissionId == info.id ? info.id : -1;
-        beActived = beActived && relatedMissionId != -1;
+        isActivated = isActivated && relatedMissionId != -1;
         gameObject.SetActive(bindMissionId == -1 || relatedMissionId != -1 || npcId == info.takeMissionNpc || npcId == info.cplMissionNpc);
     }
     
@@ -88,7 +88,7 @@ public class NPCBase : MonoBehaviour {
 
     public void DoActive()
     {
-        beActived = true;
+        isActivated = true;
         SetState(NPCSTATE.Walk);
     }
 
@@ -136,24 +136,24 @@ public class NPCBase : MonoBehaviour {
 
     void SetState(List<NPCSTATE> _states)
     {
-        stateToExcute = _states;
+        stateToExecute = _states;
         stateIndex = 0;
-        isExcuteStateList = true;
-        ExcuteState(stateIndex);
+        isExecuteStateList = true;
+        ExecuteState(stateIndex);
     }
 
-    void ExcuteState(int index)
+    void ExecuteState(int index)
     {
         // Earlier entries play once each. The last entry becomes the ongoing looping state and
         // ends the list.
-        if(index == stateToExcute.Count - 1)
+        if(index == stateToExecute.Count - 1)
         {
-            SetState(stateToExcute[stateToExcute.Count-1]);
-            isExcuteStateList = false;
+            SetState(stateToExecute[stateToExecute.Count-1]);
+            isExecuteStateList = false;
             return;
         }
         
-        switch (stateToExcute[index])
+        switch (stateToExecute[index])
         {
             case NPCSTATE.Idle:
                 PlayAnimationOnce("Idle01");
@@ -176,13 +176,13 @@ public class NPCBase : MonoBehaviour {
 
     public void Update()
     {
-        if(isExcuteStateList)
+        if(isExecuteStateList)
         {
             // Time is measured from PlayAnimationOnce, so each step lasts exactly one clip length.
             if ((Time.time - aniStartTime) >= animation[curAnimationName].clip.length)
             {
 				stateIndex++;
-                ExcuteState(stateIndex);
+                ExecuteState(stateIndex);
 				
             }
 			// While a state list runs, walking and fading are paused.
@@ -212,7 +212,7 @@ public class NPCBase : MonoBehaviour {
         // 路径走完(最后一点被经过或以Walk离开)时停下，重新响应玩家
         if (targetPointIndex >= pathPoints.Count)
         {
-            beActived = false;
+            isActivated = false;
             SetState(NPCSTATE.Idle);
             return;
         }
@@ -320,7 +320,7 @@ public class NPCBase : MonoBehaviour {
         // After the last point, player triggers are handled again.
         if(targetPointIndex >= pathPoints.Count)
         {
-            beActived = false;
+            isActivated = false;
         }
 
     }
@@ -362,7 +362,7 @@ public class NPCBase : MonoBehaviour {
     public void OnTriggerEnter(Collider other)
     {
         // Player triggers are ignored while the NPC is on its route.
-        if(beActived)
+        if(isActivated)
         {
             return;
         }
@@ -381,7 +381,7 @@ public class NPCBase : MonoBehaviour {
 
     public void OnTriggerExit(Collider other)
     {
-		if(beActived)
+		if(isActivated)
 		{
 			return;
 		}
