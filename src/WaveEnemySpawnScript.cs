@@ -41,7 +41,7 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
     /// </summary>
     private int recycleLap;
     //为额外产生敌怪存储数据结构。
-    protected Dictionary<string, List<BaseEnemySpawnInfo>> addtionEnemySpawn = new Dictionary<string, List<BaseEnemySpawnInfo>>();
+    protected Dictionary<string, List<BaseEnemySpawnInfo>> additionEnemySpawn = new Dictionary<string, List<BaseEnemySpawnInfo>>();
 
     //-------------------------------------------
     //是否打断下次产生，立刻产生或等会产生。
@@ -120,7 +120,7 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
         {
             // These extra spawns are held until this enemy dies. Because Add is used, the same
             // enemy name can be registered only once.
-            addtionEnemySpawn.Add(enemy.Name, infos[spawnIndex].addSpawn);
+            additionEnemySpawn.Add(enemy.Name, infos[spawnIndex].addSpawn);
         }
         spawnIndex++;
         if (spawnIndex == infos.Count)
@@ -200,7 +200,7 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
         return enemy;
     }
 
-    IEnumerator CreateAddtionEnemy(List<BaseEnemySpawnInfo> infos)
+    IEnumerator CreateAdditionEnemy(List<BaseEnemySpawnInfo> infos)
     {
         // Waiting one frame before spawning, and one frame between each enemy, spreads the extra
         // spawns over several frames.
@@ -225,12 +225,12 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
         // empty set.
         enemys.Remove(name);
 
-        if (addtionEnemySpawn.ContainsKey(name))
+        if (additionEnemySpawn.ContainsKey(name))
         {
             // The list is taken before the key is removed; the coroutine keeps its own reference
             // to it.
-            StartCoroutine(CreateAddtionEnemy(addtionEnemySpawn[name]));
-            addtionEnemySpawn.Remove(name);
+            StartCoroutine(CreateAdditionEnemy(additionEnemySpawn[name]));
+            additionEnemySpawn.Remove(name);
         }
         if (enemys.Count == 0)
         {
