@@ -172,10 +172,8 @@ public class WaveEnemySpawnScript : BaseEnemySpawn
             type = type + Random.Range(1, 6);
         }
 
-        GameObject enemyObj = null;
-
         // The enemy appears at the first path point, so pathPoints must not be empty.
-        enemyObj = GameApp.GetInstance().GetGameScene().GetEnemyPool(type).CreateObject(info.pathPoints[0].position, info.pathPoints[0].rotation);
+        GameObject enemyObj = GameApp.GetInstance().GetGameScene().GetEnemyPool(type).CreateObject(info.pathPoints[0].position, info.pathPoints[0].rotation);
 
         int id = GameApp.GetInstance().GetGameScene().GetNextEnemyID();
         enemyObj.name = "E_" + id;
