@@ -116,8 +116,8 @@ public class DayReward : MonoBehaviour
             case TipType.BUYGUN:
                 // GetWeaponByName must find rewardContent here, otherwise setting Exist fails on a
                 // null weapon.
-                Weapon weappon = GameApp.GetInstance().GetGameState().GetWeaponByName(rewardContent);
-                weappon.Exist = WeaponExistState.Owned;
+                Weapon weapon = GameApp.GetInstance().GetGameState().GetWeaponByName(rewardContent);
+                weapon.Exist = WeaponExistState.Owned;
                 Singleton<UIMgr>.Instance.ShowUIGetReward(0, 0, rewardContent, string.Empty);
                 break;
 

@@ -70,18 +70,18 @@ public class SignManager : MonoBehaviour  {
 		}
 		else
 		{
-			DateTime stest = DateTime.Parse(historyData);
-			DateTime currtTime = DateTime.Now;
-			int result = DateTime.Compare(currtTime, stest);
+			DateTime recordTime = DateTime.Parse(historyData);
+			DateTime currentTime = DateTime.Now;
+			int result = DateTime.Compare(currentTime, recordTime);
 			// Only a later time counts; if the clock is behind the recorded date, nothing is
 			// updated.
 			if (result > 0)
 			{
-				if (stest.Year == currtTime.Year && stest.Month == currtTime.Month && stest.Day == currtTime.Day)
+				if (recordTime.Year == currentTime.Year && recordTime.Month == currentTime.Month && recordTime.Day == currentTime.Day)
 				{
 					return;
 				}
-				PlayerPrefs.SetString("seven_day_login_record_date", currtTime.ToString());
+				PlayerPrefs.SetString("seven_day_login_record_date", currentTime.ToString());
 				PlayerPrefs.Save();
 				// Counts distinct calendar days played, not consecutive ones; nAlreadyLoginDayNum
 				// is left as is.
