@@ -20,7 +20,7 @@ public class StartScene : MonoBehaviour
     {
         // Subscribed before Init so data delivered during Init reaches DynamicData.
         GMGSDK.OnGotPackageListDataEvent += Singleton<DynamicData>.Instance.SetServerData;//设置接收数据的方法
-        GMGSDK.Init((SDKCallback)new SDKCallbackImpl());//初始化SDK对象
+        GMGSDK.Init(new SDKCallbackImpl());//初始化SDK对象
 
         GameApp.SendPageLog(true, UIPage.UINone.ToString(), "UILoading");
         GameApp.SendGPLog("StartGame", "Step0", "IntroLoading");

@@ -18,7 +18,7 @@ namespace Zombie3D
 
         public GameObject CreateObject(Vector3 pos, Quaternion rot)
         {
-            GameObject obj = freeObjects.Count > 0 ? freeObjects.Pop() : Object.Instantiate(prefab) as GameObject;
+            GameObject obj = freeObjects.Count > 0 ? freeObjects.Pop() : Object.Instantiate(prefab);
             obj.transform.position = pos;
             obj.transform.rotation = rot;
             obj.SetActive(true);

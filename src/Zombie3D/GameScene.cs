@@ -34,7 +34,7 @@ namespace Zombie3D
 
         public void Init()
         {
-            GameObject playerObject = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Player")) as GameObject;
+            GameObject playerObject = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Player"));
             playerObject.name = "Player";
             player = new Player();
             player.Init(playerObject);
