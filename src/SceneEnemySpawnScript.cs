@@ -24,7 +24,7 @@ public class SceneEnemySpawnScript : BaseEnemySpawn
             yield return 1;
             Enemy enemy = CreateEnemyPrefab(infos[i], Enemy.WAIT_STATE, 0);
             enemy.WakeUpRange = infos[i].wakeupRadius;
-            enemy.SetDieCallBack(new StringParamDelegate(EnemyDieOverCallBack));
+            enemy.SetDieCallBack(EnemyDieOverCallBack);
             // Enemies are keyed by Name, so two enemies with the same name make Add throw and stop
             // the coroutine.
             enemys.Add(enemy.Name, enemy);
