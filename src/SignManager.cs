@@ -72,10 +72,9 @@ public class SignManager : MonoBehaviour  {
 		{
 			DateTime recordTime = DateTime.Parse(historyData);
 			DateTime currentTime = DateTime.Now;
-			int result = DateTime.Compare(currentTime, recordTime);
 			// Only a later time counts; if the clock is behind the recorded date, nothing is
 			// updated.
-			if (result > 0)
+			if (DateTime.Compare(currentTime, recordTime) > 0)
 			{
 				if (recordTime.Year == currentTime.Year && recordTime.Month == currentTime.Month && recordTime.Day == currentTime.Day)
 				{
