@@ -29,9 +29,7 @@ public class BaseEnemySpawn : MonoBehaviour
             type = type + UnityEngine.Random.Range(1, 6);
         }
 
-        GameObject enemyObj = null;
-
-        enemyObj = GameApp.GetInstance().GetGameScene().GetEnemyPool(type).CreateObject(info.trans.position, info.trans.rotation);
+        GameObject enemyObj = GameApp.GetInstance().GetGameScene().GetEnemyPool(type).CreateObject(info.trans.position, info.trans.rotation);
 
         int id = GameApp.GetInstance().GetGameScene().GetNextEnemyID();
         enemyObj.name = "E_" + id;
