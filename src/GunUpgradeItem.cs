@@ -171,7 +171,7 @@ public class GunUpgradeItem : MonoBehaviour
 
                 curValue =(wp.AttackFrequency);
                 nextValue = isMax ? 0 : wp.GetNextLevelFrequency();
-                maxValue =(wp.GetMaxFrenquency());
+                maxValue =(wp.GetMaxFrequency());
 
                 // Frequency and reload improve by getting smaller, so the fraction is measured
                 // downward from base, e.g. base 2.0, current 1.5, max 1.0 gives 0.5.

@@ -57,7 +57,7 @@ public class MissionMgr : Singleton<MissionMgr> {
         {
             if(curMission.sceneObjects != string.Empty)
             {
-                obj.SetMissionObjectVisiable(curMission.sceneObjects);
+                obj.SetMissionObjectVisible(curMission.sceneObjects);
             }
         }
     }

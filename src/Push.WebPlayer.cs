@@ -70,7 +70,7 @@ internal class Push
     /// 
     /// 该接口是设置提示语和最小金额信息
     /// </summary>
-    internal void SetGMGWallTipsFormatAndBaisicMoneyNum(string tipsFormat, int basicMoney)
+    internal void SetGMGWallTipsFormatAndBasicMoneyNum(string tipsFormat, int basicMoney)
     { 
     
     }

@@ -11,7 +11,7 @@ public class SceneMissionObjects : MonoBehaviour
     public List<GameObject> missionObjects = new List<GameObject>();
     private Dictionary<int, GameObject> dic = new Dictionary<int, GameObject>();
 
-    public void SetMissionObjectVisiable(string str)
+    public void SetMissionObjectVisible(string str)
     {
         if (str.Length == 0)
         {
@@ -43,7 +43,7 @@ public class SceneMissionObjects : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            // The name mirrors the key used by SetMissionObjectVisiable.
+            // The name mirrors the key used by SetMissionObjectVisible.
             child.gameObject.name = string.Format("missionObj_{0}", i);
             if (child.gameObject.activeSelf)
             {

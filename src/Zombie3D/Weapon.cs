@@ -114,7 +114,7 @@ namespace Zombie3D
             return Down(WConf.attackRateConf, FrequencyLevel + 1);
         }
 
-        public float GetMaxFrenquency()
+        public float GetMaxFrequency()
         {
             return Down(WConf.attackRateConf, (int)WConf.attackRateConf.maxLevel);
         }
