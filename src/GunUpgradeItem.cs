@@ -169,9 +169,9 @@ public class GunUpgradeItem : MonoBehaviour
                 isMax = wp.IsMaxLevelCD();
                 price = wp.GetFrequencyUpgradePrice();
 
-                curValue =(wp.AttackFrequency);
+                curValue = wp.AttackFrequency;
                 nextValue = isMax ? 0 : wp.GetNextLevelFrequency();
-                maxValue =(wp.GetMaxFrequency());
+                maxValue = wp.GetMaxFrequency();
 
                 // Frequency and reload improve by getting smaller, so the fraction is measured
                 // downward from base, e.g. base 2.0, current 1.5, max 1.0 gives 0.5.
@@ -183,9 +183,9 @@ public class GunUpgradeItem : MonoBehaviour
                 isMax = wp.IsMaxLevelReload();
                 price = wp.GetReloadUpgradePrice();
 
-                curValue = (wp.Reload);
+                curValue = wp.Reload;
                 nextValue = isMax ? 0 : wp.GetNextLevelReload();
-                maxValue =(wp.GetMaxReload());
+                maxValue = wp.GetMaxReload();
 
                 curSlider.value = (wp.WConf.reloadConf.baseData - curValue) / (wp.WConf.reloadConf.baseData - maxValue);
                 nextSlider.value = (wp.WConf.reloadConf.baseData - nextValue) / (wp.WConf.reloadConf.baseData - maxValue);
@@ -194,9 +194,9 @@ public class GunUpgradeItem : MonoBehaviour
                 curlevel = wp.ChargerLevel;
                 isMax = wp.isMaxLevelCharger();
                 price = wp.GetChargerUpgradePrice();
-                curValue = (wp.Charger);
-                nextValue = isMax ? 0 : (wp.GetNextLevelCharger());
-                maxValue = (wp.GetMaxCharger());
+                curValue = wp.Charger;
+                nextValue = isMax ? 0 : wp.GetNextLevelCharger();
+                maxValue = wp.GetMaxCharger();
 
                 curSlider.value = (curValue - wp.WConf.chargerConf.baseData) / (maxValue - wp.WConf.chargerConf.baseData);
                 nextSlider.value = (nextValue - wp.WConf.chargerConf.baseData) / (maxValue - wp.WConf.chargerConf.baseData);
