@@ -39,7 +39,6 @@ public class UITeach : BaseUI
                 // after it, so the element keeps its place and size under the new parent.
                 RectTransform _gun1 = GameObject.Find("gun1").GetComponent<RectTransform>();
                 Vector2 _pivot = _gun1.pivot;
-                Rect _rect = _gun1.rect;
                 Vector2 _sizeDelta = _gun1.sizeDelta;
                 Vector3 _position = _gun1.anchoredPosition3D;
                 _gun1.SetParent(step02.transform);
@@ -52,7 +51,6 @@ public class UITeach : BaseUI
                 step03.SetActive(true);
                 RectTransform _upgrade = GameObject.Find("upgrade").GetComponent<RectTransform>();
                 Vector2 _pivot2 = _upgrade.pivot;
-                Rect _rect2 = _upgrade.rect;
                 Vector2 _sizeDelta2 = _upgrade.sizeDelta;
                 Vector3 _position2 = _upgrade.anchoredPosition3D;
                 _upgrade.SetParent(step03.transform);
@@ -65,7 +63,6 @@ public class UITeach : BaseUI
                 step04.SetActive(true);
                 RectTransform _btnstart = GameObject.Find("btnStart").GetComponent<RectTransform>();
                 Vector2 _pivot3 = _btnstart.pivot;
-                Rect _rect3 = _btnstart.rect;
                 Vector2 _sizeDelta3 = _btnstart.sizeDelta;
                 Vector3 _position3 = _btnstart.anchoredPosition3D;
                 _btnstart.SetParent(step04.transform);
